@@ -10,13 +10,10 @@ namespace UnityEngine {
 	public class Object {
 		public string name;
 
+		// The game destroys components only.
 		public static void Destroy(Object obj){
-			Component component = obj as Component;
-			if(component != null){
-				component.gameObject.components.Remove(component);
-			} else {
-				GameObject.all.Remove((GameObject)obj);
-			}
+			Component component = (Component)obj;
+			component.gameObject.components.Remove(component);
 		}
 
 		// There is one scene and no scene loads, so every object survives.
