@@ -32,6 +32,16 @@ namespace UnityEngine {
 		}
 	}
 
+	public enum EventType {
+		Repaint
+	}
+
+	// The player loop runs OnGUI once a frame, as the repaint.
+	public class Event {
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	public static class GUI {
 		public static GUISkin skin;
 		public static Matrix4x4 matrix = Matrix4x4.identity;

@@ -64,6 +64,10 @@ public class JobTests : SceneTest {
 		Assert.False(MainMenu.instance.buying);
 		Assert.DoesNotContain("Loading...", Drawn());
 		Assert.Equal(fish, GameStateManager.Fish);
+		// A purchase that fails with an error clears buying too.
+		Run(FirstPack);
+		StoreEvents.OnUnexpectedErrorInStore("billing error");
+		Assert.False(MainMenu.instance.buying);
 	}
 
 	[Fact]

@@ -136,6 +136,8 @@ namespace Soomla.Store.Example {
 		}
 
 		public void onUnexpectedErrorInStore(String message) {
+			// A purchase that fails with an error ends as a cancel does.
+			MainMenu.instance.buying = false;
 		}
 
 		/// <summary>

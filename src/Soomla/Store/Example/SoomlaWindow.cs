@@ -221,8 +221,9 @@ namespace Soomla.Store.Example {
 				if(MainMenu.instance.bought){
 					GUI.Label(new Rect(0, (height/2)-64, width-180, 128), "Thanks for your purchase!", "dialog_box");
 					// The same timer drives all three timed dialogs, and each one resets it to 0
-					// after 3 seconds.
-					timer += Time.deltaTime;
+					// after 3 seconds. OnGUI runs for several events a frame; only Repaint counts time.
+					if(Event.current.type == EventType.Repaint)
+						timer += Time.deltaTime;
 					if(timer >= 3.0f){
 						MainMenu.instance.bought = false;
 						timer = 0;
@@ -233,7 +234,8 @@ namespace Soomla.Store.Example {
 			
 			if(!isInternet){
 				GUI.Label(new Rect(90, (height/2)-64, width-180, 128), "Check your internet connection", "dialog_box");
-				timer += Time.deltaTime;
+				if(Event.current.type == EventType.Repaint)
+					timer += Time.deltaTime;
 				if(timer >= 3.0f){
 					isInternet = true;
 					timer = 0;
@@ -246,7 +248,8 @@ namespace Soomla.Store.Example {
 			// cannot stay up.
 			if(MainMenu.instance.RS == MainMenu.RefreshStore.LOADING){
 				GUI.Label(new Rect(90, (height/2)-64, width-180, 128), "Connecting To Market...", "dialog_box");
-				timer += Time.deltaTime;
+				if(Event.current.type == EventType.Repaint)
+					timer += Time.deltaTime;
 				if(timer >= 3.0f){
 					MainMenu.instance.RS = MainMenu.RefreshStore.START;
 					timer = 0;
