@@ -17,7 +17,6 @@ public class MainMenu : MonoBehaviour {
 	public RefreshStore RS = RefreshStore.START;
 	public bool buying, bought, showStore;
 	public GUISkin MenuSkin;
-	public float TournamentStep;
 
 	public bool IsConnectedToInternet {
 		get { return Application.internetReachability != NetworkReachability.NotReachable; }

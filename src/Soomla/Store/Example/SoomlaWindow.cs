@@ -163,7 +163,6 @@ namespace Soomla.Store.Example {
 		
 		private void currencyScreen(){
 			GUI.skin = MainMenu.instance.MenuSkin;
-			float tournamentStep = MainMenu.instance.TournamentStep;
 			
 			MainMenu.instance.PushMatrix(ref width,ref height,ref oldMatrix);
 			GUILayoutUtility.GetRect(width, height);
@@ -171,7 +170,6 @@ namespace Soomla.Store.Example {
 			GUILayout.BeginArea(new Rect(90, 0, width, height));
 			if(MainMenu.instance.RS != MainMenu.RefreshStore.LOADING)
 			{
-				float categoriesHeight = SoomlaStoreInfo.VirtualCurrencyPacks.Count * 128;
 				float x = 200f;
 				float vHeight = 135f;
 				int count = 0;
