@@ -127,7 +127,7 @@ namespace Soomla.Store.Example {
 					isDragging = false;
 				}else if (Input.GetMouseButton(0)){
 					if (!isDragging){
-						if (Mathf. Abs(startTouch.y - Input.mousePosition.y) > 10.0f){
+						if (Mathf.Abs(startTouch.y - Input.mousePosition.y) > 10.0f){
 							isDragging = true;
 						}
 					}else{
