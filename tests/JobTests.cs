@@ -3,7 +3,7 @@ using Soomla.Store;
 using Soomla.Store.Example;
 using Xunit;
 
-// One test a job of shared/DESIGN.md, in its order.
+// One test for each thing the game does.
 public class JobTests : SceneTest {
 	[Fact]
 	public void StoreStartUpGivesTheFirstLaunchFishAndLoadsThePackImages(){
